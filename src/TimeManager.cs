@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class TimeManager
+{
+
+    static TimeManager instance = new TimeManager();
+ 
+    public float totalTime = 150;
+    public static TimeManager Instance
+    {
+        get
+        {
+            return instance;
+        }
+    }
+
+    /// <summary>
+    /// Floors both parts, for example 125.7 seconds becomes "02:05".
+    /// </summary>
+    public string GiveMyime(float time)
+    {
+        string stringTime = string.Empty;
+
+        float seconds = Mathf.Floor(time % 60);
+        float minutes = Mathf.Floor(time / 60);
+
+        stringTime = string.Format("{0:00}:{1:00}", minutes, seconds);
+
+        return stringTime;
+    }
+
+    /// <summary>
+    /// The bonus is whole seconds under totalTime, for example (int)150 - (int)95.9 = 55. Slower
+    /// times give a negative result.
+    /// </summary>
+    public int GetPointsByTime(float time)
+    {
+        int result = 0;
+        result = (int)totalTime - (int)time;
+
+
+        return result;
+    }
+}
