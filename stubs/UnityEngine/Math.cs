@@ -84,7 +84,7 @@ namespace UnityEngine
 
         static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
-        internal static float Angle(Quaternion a, Quaternion b)
+        public static float Angle(Quaternion a, Quaternion b)
         {
             return (float)Math.Acos(Math.Min(Math.Abs(Dot(a, b)), 1)) * 2 * Mathf.Rad2Deg;
         }
