@@ -67,7 +67,7 @@ public static class Host
 		foreach (MonoBehaviour m in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
 		{
 			MethodInfo info = m.GetType().GetMethod(method ?? "", BindingFlags.Public | BindingFlags.Instance);
-			if (info == null || info.GetParameters().Length != args.Length) continue;
+			if (info == null || info.GetParameters().Length != args.Length || info.GetParameters().Any(p => p.ParameterType != typeof(int))) continue;
 			if (!args.All(a => int.TryParse(a, out _))) break;
 			Engine.Send(m, method, args.Select(a => (object)int.Parse(a)).ToArray());
 			return;
