@@ -253,6 +253,7 @@ namespace UnityEngine
         public static void Load(string scene)
         {
             foreach (GameObject g in objects.ToList()) Doom(g);
+            nextScene = null;
             invokes.Clear();
             coroutines.Clear();
             doomed.Clear();
