@@ -314,7 +314,6 @@ public static class Host
 		shark.newTarget = 5;
 		shark.maxRange = 400;
 		shark.nearRange = 4;
-		shark.player = gm.playerBikes[0].transform;
 
 		instansiatePartical burst = Add<instansiatePartical>("coinBurst", false);
 		burst.particalSprite = Add<Image>("particalSprite").gameObject;

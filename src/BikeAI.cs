@@ -107,12 +107,13 @@ public class BikeAI : Bike, ICrashable
     }
 
     /// <summary>
-    /// Update skips movement for 2 seconds; a second crash queues another Recover, and the earlier
-    /// one clears the flag.
+    /// The agent stops and Update skips movement for 2 seconds; a second crash queues another
+    /// Recover, and the earlier one clears the flag and restarts the agent.
     /// </summary>
     public void Crash()
     {
         nav.velocity = Vector3.zero;
+        nav.isStopped = true;
         tookHit = true;
         Invoke("Recover", 2f);
     }
@@ -120,5 +121,6 @@ public class BikeAI : Bike, ICrashable
     void Recover()
     {
         tookHit = false;
+        nav.isStopped = false;
     }
 }

@@ -225,10 +225,10 @@ public class GameManager : MonoBehaviour
 
     public void ResetBike()
     {
-        // Lifts the bike and levels it while keeping this object's yaw. The force is large because
+        // Lifts the bike and levels it while keeping its yaw. The force is large because
         // it is a single impulse on a heavy rigidbody.
         playerControl.GetComponent<Rigidbody>().AddForce(Vector3.up * 500000);
-        playerControl.GetComponent<Rigidbody>().MoveRotation(Quaternion.Euler(0, transform.eulerAngles.y, 0));
+        playerControl.GetComponent<Rigidbody>().MoveRotation(Quaternion.Euler(0, playerControl.transform.eulerAngles.y, 0));
     }
 
     void SetupPlayer()
@@ -345,7 +345,7 @@ public class GameManager : MonoBehaviour
         
 
         // The race ends when the player has passed every waypoint. The in-race board below is
-        // still rebuilt after GameOver.
+        // still rebuilt after GameOver, without padding the rivals' times again.
         if (playerBike.totalPoints >= wayPoints.Length)
         {
             GameOver(true, string.Empty);
@@ -500,7 +500,7 @@ public class GameManager : MonoBehaviour
 
         for (int i = 0; i < finishersList.Count; i++)
         {
-            if (finishersList[i].isPLayer && gameover == true)
+            if (finishersList[i].isPLayer && gameover == true && contrainer == leaderBoardContainer)
             {
                 int p = i + 1;
                 if (p == 1)

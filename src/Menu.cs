@@ -286,6 +286,7 @@ public class Menu : MonoBehaviour
 		dialogues.iapPanel.SetActive (false);
 		dialogues.exitPanel.SetActive (false);
 		dialogues.rateUsPanel.SetActive (false);
+		quiting = false;
 	}
 
 	public void Yes()
@@ -398,9 +399,10 @@ public class Menu : MonoBehaviour
 		if (Preferences.Instance.RemoveAds == 0) {
 			AdsUtility.showBigBanner(BigBannerPosition.Left);
 		}
-		// The slider follows async.progress until the load completes.
+		// The slider follows async.progress until the load is ready and held.
 		AsyncOperation async = SceneManager.LoadSceneAsync (sceneName);
-		while (!async.isDone) {
+		async.allowSceneActivation = false;
+		while (async.progress < 0.9f) {
 			loadingSlider.value = async.progress;
 			yield return null;
 		}
@@ -497,7 +499,8 @@ public class Menu : MonoBehaviour
 			data.balance = localBal;
 			SaveAndLoadManager.SaveData (data);
 			// Shows the price of the next upgrade, read at the new upgradeCount.
-			UpgradeButton.transform.GetChild (1).GetComponent<Text> ().text = data.bikes [playerIndex].upgradePrices [data.bikes [playerIndex].upgradeCount].ToString ();
+			if (bd.upgradeCount <= 4)
+				UpgradeButton.transform.GetChild (1).GetComponent<Text> ().text = data.bikes [playerIndex].upgradePrices [data.bikes [playerIndex].upgradeCount].ToString ();
 			UpdateBalanceUI ();
 			Debug.Log ("Upgraded to " + bd.upgradeCount);
 		    specBar.fillAmount = ((float)(data.bikes [playerIndex].speed)/100);

@@ -70,6 +70,8 @@ public class NavMeshRandomMove : MonoBehaviour
             timer = 0;
             nav.speed = speed;
         }
+        if (player == null)
+            return;
 		playerPos = player.gameObject.transform.position - transform.position;
         playerPoint = playerPos.magnitude;
         // maxRange and nearRange are compared with squared distance, so they are squared lengths:
@@ -78,7 +80,7 @@ public class NavMeshRandomMove : MonoBehaviour
         {
             isInRange = true;
             nav.SetDestination(player.position);
-            if (playerPos.sqrMagnitude < nearRange)
+            if (playerPos.sqrMagnitude < nearRange && !hasMan)
             {
                 hasMan = true;
                 bike.Crash();

@@ -53,6 +53,7 @@ public class instansiatePartical : MonoBehaviour
 		Debug.LogError("partical");
 		iTween.MoveTo(obj,iTween.Hash("x",-243f,"y",600f,"z",0f,"islocal",true,"time",0.3f,"EaseType",iTween.EaseType.spring));
 		iTween.ScaleTo(obj,iTween.Hash("x",0f,"y",0f,"z",0f,"islocal",true,"time",0.3f,"EaseType",iTween.EaseType.linear));
+		Destroy(obj,0.3f);
 		iTween.RotateTo (obj, iTween.Hash ("z",180f, "islocal",true,"time",0.3f,"EaseType",iTween.EaseType.linear));
 		// Only the first sprite adds 50 coins, so each enable pays 50 in total.
 		GameManager.Instance.IncreamentBalance (50);
@@ -65,6 +66,7 @@ public class instansiatePartical : MonoBehaviour
 		Debug.LogError("partical");
 		iTween.MoveTo(ob2,iTween.Hash("x",-243f,"y",600f,"z",0f,"islocal",true,"time",0.3f,"EaseType",iTween.EaseType.spring));
 		iTween.ScaleTo(ob2,iTween.Hash("x",0f,"y",0f,"z",0f,"islocal",true,"time",0.3f,"EaseType",iTween.EaseType.linear));
+		Destroy(ob2,0.3f);
 		iTween.RotateTo (ob2, iTween.Hash ("z",180f, "islocal",true,"time",0.3f,"EaseType",iTween.EaseType.linear));
 	}
 
@@ -75,6 +77,7 @@ public class instansiatePartical : MonoBehaviour
 		Debug.LogError("partical");
 		iTween.MoveTo(ob3,iTween.Hash("x",-243f,"y",600f,"z",0f,"islocal",true,"time",0.2f,"EaseType",iTween.EaseType.spring));
 		iTween.ScaleTo(ob3,iTween.Hash("x",0f,"y",0f,"z",0f,"islocal",true,"time",0.3f,"EaseType",iTween.EaseType.linear));
+		Destroy(ob3,0.3f);
 		iTween.RotateTo (ob3, iTween.Hash ("z",180f, "islocal",true,"time",0.2f,"EaseType",iTween.EaseType.linear));
 	}
 }

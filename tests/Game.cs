@@ -44,10 +44,10 @@ public abstract class Game
 		SaveAndLoadManager.SaveData(Menu.Instance.data);
 	}
 
-	/// <summary>Level i with the instructions read and the countdown over.</summary>
-	protected static void Race(int level)
+	/// <summary>Level i, after the menu's 4 s loading hold, with the instructions read and the countdown over; returns what was printed.</summary>
+	protected static string Race(int level)
 	{
-		Run("click SelectLevel " + level, "click HideInstruction", "click HideInstruction", "touch startPoint", "wait 5");
+		return Output("click SelectLevel " + level, "wait 4.2", "click HideInstruction", "click HideInstruction", "touch startPoint", "wait 5");
 	}
 
 	protected static void Win()

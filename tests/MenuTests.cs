@@ -94,6 +94,11 @@ public class MenuTests : Game
 		Assert.Equal("Max", Text("upgradeLabel"));
 		Assert.Equal("Maxed", Text("upgradePrice"));
 		Assert.False(Get<Button>("UpgradeButton").interactable);
+		Menu.Instance.data.bikes[0].upgradeCount = 4;
+		Menu.Instance.data.bikes[0].upgradePrices = new[] { 200, 400, 600, 800, 1000 };
+		Run("click UpgradeBike");
+		Assert.Equal(5, Save.bikes[0].upgradeCount);
+		Assert.Equal("6600", Text("balanceText"));
 	}
 
 	[Fact]
@@ -181,7 +186,7 @@ public class MenuTests : Game
 		Run("click RightPlayer", "click EnableBuyPanel", "click Yes");
 		Menu.Instance.SelectLevel(3);
 		Assert.True(Active("loading"));
-		Run("wait 0.1");
+		Run("wait 4.2");
 		Assert.Equal(3, Menu.Instance.selectedLevel.currentLev);
 		Assert.True(Active("wayPointContainers3"));
 		Assert.Same(GameManager.Instance.playerBikes[1], Find("Player"));
@@ -194,7 +199,7 @@ public class MenuTests : Game
 		Run("click ToModeSelection");
 		Menu.Instance.BonusMode();
 		Assert.True(Active("loading"));
-		Run("wait 0.1");
+		Run("wait 4.2");
 		Assert.True(Menu.Instance.isBonusMode);
 		Assert.True(Active("CoinsBar"));
 		Assert.False(Active("startPoint"));

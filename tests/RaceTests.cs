@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
@@ -12,7 +13,7 @@ public class RaceTests : Game
 	[Fact]
 	public void LevelSetUpPlacesTheBikeAndHoldsTimeUntilTheInstructionsAreRead()
 	{
-		Run("click SelectLevel 2");
+		Run("click SelectLevel 2", "wait 4.2");
 		Assert.Equal(Find("spawnPoints2").transform.position, Find("Player").transform.position);
 		Assert.Equal(100 + 40, Get<BikeControl>("Player").bikeSetting.bikePower);
 		Assert.Equal("Player", Get<BikeCamera>("MainCamera").target.name);
@@ -30,7 +31,7 @@ public class RaceTests : Game
 	[Fact]
 	public void TheCountdownStartsTheRace()
 	{
-		Run("click SelectLevel 0", "click HideInstruction", "click HideInstruction", "touch startPoint");
+		Run("click SelectLevel 0", "wait 4.2", "click HideInstruction", "click HideInstruction", "touch startPoint");
 		Assert.Equal("3", Text("countDownText"));
 		Assert.False(Manager.playerControl.activeControl);
 		Assert.Equal(Color.green, Manager.playerBike.mySlider.GetComponentInChildren<Image>().color);
@@ -82,8 +83,10 @@ public class RaceTests : Game
 		Assert.True(leader.splashParticls[0].isPlaying);
 		leader.Crash();
 		float time = leader.myTime;
+		Vector3 place = leader.transform.position;
 		Run("wait 1.5");
 		Assert.Equal(time, leader.myTime);
+		Assert.Equal(place, leader.transform.position);
 		Run("wait 1");
 		Assert.True(leader.myTime > time);
 	}
@@ -115,6 +118,13 @@ public class RaceTests : Game
 		Assert.Equal("LevelCompleteSFX", Get<AudioSource>("FXAudioSource").clip.name);
 		Assert.True(Get<AudioSource>("FXAudioSource").isPlaying);
 		Assert.Equal(1400, Social.bestScores[GameManager1.Instance.leaderBoardID]);
+		for (int i = 1; i < board.childCount; i++)
+		{
+			Text[] row = board.GetChild(i).GetComponentsInChildren<Text>();
+			string[] shown = row[2].text.Split(':');
+			float time = Manager.finishersList.First(b => b.playerName == row[1].text).myTime;
+			Assert.InRange(time - (int.Parse(shown[0]) * 60 + int.Parse(shown[1])), 0, 1.5f);
+		}
 		Run("touch checkPoint");
 		Assert.Equal(1400, Save.balance);
 	}
@@ -160,17 +170,18 @@ public class RaceTests : Game
 	[Fact]
 	public void TheSharkChasesCatchesAndEndsTheRace()
 	{
-		Race(0);
+		Assert.DoesNotContain("NullReferenceException", Race(0));
 		Run("touch water", "wait 0.6");
 		NavMeshRandomMove shark = Get<NavMeshRandomMove>("shark");
 		Assert.True(shark.isInRange);
 		Assert.Equal(Find("Player").transform.position, shark.nav.destination);
-		Run("wait 6");
+		string caught = Output("wait 6");
 		Assert.True(Get<BikeAnimation>("BikerMan0").crashed);
 		Assert.Equal("Jaws", Find("ragDollBody0").transform.parent.name);
 		Assert.False(Get<MeshCollider>("water").enabled);
 		Assert.True(Rivals[0].GetComponent<Animator>().parameters["OnWater"] is false);
-		Run("wait 2");
+		caught += Output("wait 2");
+		Assert.Single(Regex.Matches(caught, "Chuss"));
 		Assert.Equal("BEWARE OF THE SHARKS IN THE OCEAN.", Text("failText"));
 		Assert.False(Manager.playerControl.enabled);
 	}
@@ -178,7 +189,7 @@ public class RaceTests : Game
 	[Fact]
 	public void BonusModeShowsItsCountersAndTheClockCountsDown()
 	{
-		Run("click ToModeSelection", "click BonusMode");
+		Run("click ToModeSelection", "click BonusMode", "wait 4.2");
 		Assert.True(Active("BonusPoints"));
 		Assert.True(Active("Timer"));
 		Assert.Equal("bonusPoints0", Get<Pointer>("pointer").target.name);
@@ -193,7 +204,7 @@ public class RaceTests : Game
 	[Fact]
 	public void TheBonusClockTurnsRedAndEndsInFailure()
 	{
-		Run("click ToModeSelection", "click BonusMode", "click HideInstruction", "wait 223");
+		Run("click ToModeSelection", "click BonusMode", "wait 4.2", "click HideInstruction", "wait 223");
 		Assert.Equal("00:16", Text("Timer_txt"));
 		Assert.Equal(Color.white, Get<Text>("Timer_txt").color);
 		Run("wait 1");
@@ -207,9 +218,10 @@ public class RaceTests : Game
 	[Fact]
 	public void TheCoinBurstFliesThreeCoinsAndPaysFifty()
 	{
-		Run("click ToModeSelection", "click BonusMode", "click HideInstruction", "enable coinBurst", "wait 2");
+		Run("click ToModeSelection", "click BonusMode", "wait 4.2", "click HideInstruction", "enable coinBurst", "wait 0.2");
 		Assert.Equal(3, Find("canvasParent").transform.childCount);
-		Assert.All(Find("canvasParent").GetComponentsInChildren<Image>(), i => Assert.Equal(Vector3.zero, i.transform.localScale));
+		Run("wait 2");
+		Assert.Equal(0, Find("canvasParent").transform.childCount);
 		Assert.Equal(1050, Save.balance);
 		Assert.Equal("1050", Text("pointText"));
 	}
@@ -238,7 +250,7 @@ public class RaceTests : Game
 		Find("Player").transform.rotation = Quaternion.Euler(30, 90, 40);
 		Run("click ResetBike");
 		Assert.True(Get<Rigidbody>("Player").velocity.y > 0);
-		Assert.Equal(0, Quaternion.Angle(Quaternion.identity, Find("Player").transform.rotation), 1);
+		Assert.Equal(0, Quaternion.Angle(Quaternion.Euler(0, 90, 0), Find("Player").transform.rotation), 1);
 	}
 
 	[Fact]
@@ -251,7 +263,7 @@ public class RaceTests : Game
 		Assert.True(Active("instruction"));
 		Run("click MenuFunc");
 		Assert.True(Active("mainMenu"));
-		Run("click RightPlayer", "click UnlockAllPlayers", "click SelectLevel 0", "click Next");
+		Run("click RightPlayer", "click UnlockAllPlayers", "click SelectLevel 0", "wait 4.2", "click Next");
 		Assert.True(Active("levelSelection"));
 		Assert.Equal(1, Menu.Instance.selectedLevel.slectedPlayer);
 	}

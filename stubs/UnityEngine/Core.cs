@@ -54,6 +54,7 @@ namespace UnityEngine
 
         /// <summary>Takes effect at the end of the frame, as in Unity.</summary>
         public static void Destroy(Object obj) { Engine.doomed.Add(obj); }
+        public static void Destroy(Object obj, float t) { Engine.timed.Add((obj, Time.time + t)); }
 
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 
@@ -243,6 +244,7 @@ namespace UnityEngine
         internal static readonly List<Call> invokes = new List<Call>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Object> doomed = new List<Object>();
+        internal static readonly List<(Object obj, float due)> timed = new List<(Object, float)>();
         internal static readonly HashSet<string> pressed = new HashSet<string>();
         internal static string nextScene;
         internal static AsyncOperation loading;
@@ -257,6 +259,7 @@ namespace UnityEngine
             invokes.Clear();
             coroutines.Clear();
             doomed.Clear();
+            timed.Clear();
             building = true;
             scenes[scene]();
             building = false;
@@ -290,6 +293,8 @@ namespace UnityEngine
             }
             foreach (Behaviour b in live) if (b.started && Alive(b)) Send(b, "LateUpdate");
             pressed.Clear();
+            foreach (var t in timed.ToList())
+                if (Time.time >= t.due) { timed.Remove(t); doomed.Add(t.obj); }
             foreach (Object o in doomed.ToList())
             {
                 if (o is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); continue; }
@@ -298,6 +303,7 @@ namespace UnityEngine
             }
             doomed.Clear();
             if (nextScene == null) return false;
+            if (!loading.allowSceneActivation) { loading.progress = 0.9f; return false; }
             string scene = nextScene;
             nextScene = null;
             Load(scene);

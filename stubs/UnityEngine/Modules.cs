@@ -185,6 +185,7 @@ namespace UnityEngine.AI
         public Vector3 velocity;
         public Vector3 destination { get; private set; }
         public bool hasPath { get; private set; }
+        public bool isStopped;
 
         public bool SetDestination(Vector3 target)
         {
@@ -197,7 +198,7 @@ namespace UnityEngine.AI
         {
             Vector3 to = destination - transform.position;
             float distance = to.magnitude;
-            if (!hasPath || distance <= Math.Max(stoppingDistance, 0.01f)) { velocity = Vector3.zero; return; }
+            if (!hasPath || isStopped || distance <= Math.Max(stoppingDistance, 0.01f)) { velocity = Vector3.zero; return; }
             Vector3 direction = to / distance;
             velocity = direction * Math.Min(speed, velocity.magnitude + acceleration * Time.deltaTime);
             transform.position += direction * Math.Min(velocity.magnitude * Time.deltaTime, distance);
