@@ -406,7 +406,6 @@ public class Menu : MonoBehaviour
 			loadingSlider.value = async.progress;
 			yield return null;
 		}
-		async.allowSceneActivation = false;
 		Debug.Log ("Scene Stoped");
 		yield return new WaitForSeconds(4f);
 		async.allowSceneActivation = true;

@@ -44,10 +44,13 @@ public abstract class Game
 		SaveAndLoadManager.SaveData(Menu.Instance.data);
 	}
 
-	/// <summary>Level i, after the menu's 4 s loading hold, with the instructions read and the countdown over; returns what was printed.</summary>
+	/// <summary>Waits out the menu's 4 s hold of a loaded scene.</summary>
+	protected const string LoadingHold = "wait 4.2";
+
+	/// <summary>Level i, after the menu's loading hold, with the instructions read and the countdown over; returns what was printed.</summary>
 	protected static string Race(int level)
 	{
-		return Output("click SelectLevel " + level, "wait 4.2", "click HideInstruction", "click HideInstruction", "touch startPoint", "wait 5");
+		return Output("click SelectLevel " + level, LoadingHold, "click HideInstruction", "click HideInstruction", "touch startPoint", "wait 5");
 	}
 
 	protected static void Win()

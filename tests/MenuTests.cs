@@ -186,7 +186,7 @@ public class MenuTests : Game
 		Run("click RightPlayer", "click EnableBuyPanel", "click Yes");
 		Menu.Instance.SelectLevel(3);
 		Assert.True(Active("loading"));
-		Run("wait 4.2");
+		Run(LoadingHold);
 		Assert.Equal(3, Menu.Instance.selectedLevel.currentLev);
 		Assert.True(Active("wayPointContainers3"));
 		Assert.Same(GameManager.Instance.playerBikes[1], Find("Player"));
@@ -199,7 +199,7 @@ public class MenuTests : Game
 		Run("click ToModeSelection");
 		Menu.Instance.BonusMode();
 		Assert.True(Active("loading"));
-		Run("wait 4.2");
+		Run(LoadingHold);
 		Assert.True(Menu.Instance.isBonusMode);
 		Assert.True(Active("CoinsBar"));
 		Assert.False(Active("startPoint"));

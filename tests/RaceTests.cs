@@ -13,7 +13,7 @@ public class RaceTests : Game
 	[Fact]
 	public void LevelSetUpPlacesTheBikeAndHoldsTimeUntilTheInstructionsAreRead()
 	{
-		Run("click SelectLevel 2", "wait 4.2");
+		Run("click SelectLevel 2", LoadingHold);
 		Assert.Equal(Find("spawnPoints2").transform.position, Find("Player").transform.position);
 		Assert.Equal(100 + 40, Get<BikeControl>("Player").bikeSetting.bikePower);
 		Assert.Equal("Player", Get<BikeCamera>("MainCamera").target.name);
@@ -31,7 +31,7 @@ public class RaceTests : Game
 	[Fact]
 	public void TheCountdownStartsTheRace()
 	{
-		Run("click SelectLevel 0", "wait 4.2", "click HideInstruction", "click HideInstruction", "touch startPoint");
+		Run("click SelectLevel 0", LoadingHold, "click HideInstruction", "click HideInstruction", "touch startPoint");
 		Assert.Equal("3", Text("countDownText"));
 		Assert.False(Manager.playerControl.activeControl);
 		Assert.Equal(Color.green, Manager.playerBike.mySlider.GetComponentInChildren<Image>().color);
@@ -189,7 +189,7 @@ public class RaceTests : Game
 	[Fact]
 	public void BonusModeShowsItsCountersAndTheClockCountsDown()
 	{
-		Run("click ToModeSelection", "click BonusMode", "wait 4.2");
+		Run("click ToModeSelection", "click BonusMode", LoadingHold);
 		Assert.True(Active("BonusPoints"));
 		Assert.True(Active("Timer"));
 		Assert.Equal("bonusPoints0", Get<Pointer>("pointer").target.name);
@@ -204,7 +204,7 @@ public class RaceTests : Game
 	[Fact]
 	public void TheBonusClockTurnsRedAndEndsInFailure()
 	{
-		Run("click ToModeSelection", "click BonusMode", "wait 4.2", "click HideInstruction", "wait 223");
+		Run("click ToModeSelection", "click BonusMode", LoadingHold, "click HideInstruction", "wait 223");
 		Assert.Equal("00:16", Text("Timer_txt"));
 		Assert.Equal(Color.white, Get<Text>("Timer_txt").color);
 		Run("wait 1");
@@ -218,7 +218,7 @@ public class RaceTests : Game
 	[Fact]
 	public void TheCoinBurstFliesThreeCoinsAndPaysFifty()
 	{
-		Run("click ToModeSelection", "click BonusMode", "wait 4.2", "click HideInstruction", "enable coinBurst", "wait 0.2");
+		Run("click ToModeSelection", "click BonusMode", LoadingHold, "click HideInstruction", "enable coinBurst", "wait 0.2");
 		Assert.Equal(3, Find("canvasParent").transform.childCount);
 		Run("wait 2");
 		Assert.Equal(0, Find("canvasParent").transform.childCount);
@@ -263,7 +263,7 @@ public class RaceTests : Game
 		Assert.True(Active("instruction"));
 		Run("click MenuFunc");
 		Assert.True(Active("mainMenu"));
-		Run("click RightPlayer", "click UnlockAllPlayers", "click SelectLevel 0", "wait 4.2", "click Next");
+		Run("click RightPlayer", "click UnlockAllPlayers", "click SelectLevel 0", LoadingHold, "click Next");
 		Assert.True(Active("levelSelection"));
 		Assert.Equal(1, Menu.Instance.selectedLevel.slectedPlayer);
 	}
