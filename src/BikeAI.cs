@@ -36,7 +36,7 @@ public class BikeAI : Bike, ICrashable
 
         if (GameManager.Instance.onRace && !GameManager.Instance.gameover)
         {
-            mySlider.value = Mathf.Lerp(mySlider.value, (float)totalPoints, 1f * Time.deltaTime);
+            mySlider.value = Mathf.Lerp(mySlider.value, totalPoints, 1f * Time.deltaTime);
         }
 
         myTime += Time.deltaTime;

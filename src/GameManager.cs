@@ -136,7 +136,7 @@ public class GameManager : MonoBehaviour
             pointer.SetTarget(startPoint.transform);
 
             // Shows checkpoints passed over the total, for example "0 / 8" for eight waypoints.
-            pointText.GetComponent<Text>().text = playerBike.totalPoints + " / " + wayPoints.Length.ToString();
+            pointText.text = playerBike.totalPoints + " / " + wayPoints.Length.ToString();
             ShowInstruction();
         }
         Menu.toLevel = false;
@@ -154,7 +154,7 @@ public class GameManager : MonoBehaviour
     void ShowModeInstruction()
     {
         Time.timeScale = 0;
-        instructionText.text = ModeInstructionText.ToString();
+        instructionText.text = ModeInstructionText;
         instruction.SetActive(true);
     }
 
@@ -168,7 +168,7 @@ public class GameManager : MonoBehaviour
         if (instructionCount == 1 )
         {
             if(!Menu.Instance.isBonusMode)
-            instructionText.text = instructionString[0].ToString();
+            instructionText.text = instructionString[0];
            
         }
         else if (instructionCount == 2)
@@ -193,7 +193,7 @@ public class GameManager : MonoBehaviour
         Timer.SetActive(true);
         pointer.SetTarget(bonusPoints[0].transform);
 
-        pointText.GetComponent<Text>().text = Menu.Instance.data.balance.ToString();
+        pointText.text = Menu.Instance.data.balance.ToString();
     }
     void GetPoints()
     {
@@ -246,13 +246,9 @@ public class GameManager : MonoBehaviour
         {
             playerControl.transform.position = BonusSpawnPoint.position;
             playerControl.transform.rotation = BonusSpawnPoint.rotation;
-            playerControl.transform.position = BonusSpawnPoint.position;
-            playerControl.transform.rotation = BonusSpawnPoint.rotation;
         }
         else if (Menu.Instance.isLevelMode)
         {
-            playerControl.transform.position = spawnPoints[Menu.Instance.selectedLevel.currentLev].position;
-            playerControl.transform.rotation = spawnPoints[Menu.Instance.selectedLevel.currentLev].rotation;
             playerControl.transform.position = spawnPoints[Menu.Instance.selectedLevel.currentLev].position;
             playerControl.transform.rotation = spawnPoints[Menu.Instance.selectedLevel.currentLev].rotation;
         }
@@ -339,7 +335,7 @@ public class GameManager : MonoBehaviour
         // Wraps back to the first waypoint after the last one, for example (7 + 1) % 8 = 0.
         currentWayPoint = (currentWayPoint + 1) % wayPoints.Length;
         ChangeCheckPointPosition();
-        pointText.GetComponent<Text>().text = playerBike.totalPoints + " / " + wayPoints.Length.ToString();
+        pointText.text = playerBike.totalPoints + " / " + wayPoints.Length.ToString();
         totalPoints += 50;
         OrderByPoints();
         
@@ -435,7 +431,7 @@ public class GameManager : MonoBehaviour
         SaveAndLoadManager.SaveData(Menu.Instance.data);
         if (Menu.Instance.isBonusMode)
         {
-            pointText.GetComponent<Text>().text = bal.ToString();
+            pointText.text = bal.ToString();
             
         }
         Debug.Log("Earn total Balance ---------->>>>>>>>>>>>>>>>> " + bal);
@@ -507,7 +503,6 @@ public class GameManager : MonoBehaviour
                 {
                     float randomReducetime = 0;
                     float randomReducetime2 = 0;
-                    float gettt = finishersList[i].myTime;
                     EndText.text = p + "st";
                     // When the player wins, each AI time grows by its own random 2 to 10 seconds
                     // plus the previous bike's addition, so times keep a visible gap.

@@ -73,9 +73,6 @@ public class Menu : MonoBehaviour
 		Time.timeScale = 1;
 		SaveAndLoadManager.CreateDefualtSave ();
 		data = SaveAndLoadManager.LoadData ();
-		levBtns = new Button[levelBtnContainer.childCount];
-		// This replaces the array sized by childCount; GetComponentsInChildren also counts buttons
-		// nested deeper and inactive ones are skipped, so the count may differ.
 		levBtns = levelBtnContainer.GetComponentsInChildren<Button> ();
 		players [playerIndex].SetActive (true);
 		Debug.Log(toLevel);
@@ -293,12 +290,8 @@ public class Menu : MonoBehaviour
 	{
 		if(data.balance >= playerPrices [playerIndex])
 		{
-			// playersUnlocked is read and written back unchanged; only the bike's locked flag and
-			// the balance change here.
-			int playerU = data.playersUnlocked;
 			data.bikes[playerIndex].locked = false;
 			data.balance -= playerPrices [playerIndex];
-			data.playersUnlocked = playerU;
 			SaveAndLoadManager.SaveData (data);
 			UnlockPlayers ();
 			UpdateBalanceUI ();
@@ -317,9 +310,7 @@ public class Menu : MonoBehaviour
 		// button on later visits too.
 		for(int i = 0; i < data.bikes.Length; i++)
 		{
-			int playerU = data.playersUnlocked;
 			data.bikes[i].locked = false;
-			data.playersUnlocked = playerU;
 			SaveAndLoadManager.SaveData (data);
 			UnlockPlayers ();
 		}

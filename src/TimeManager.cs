@@ -19,14 +19,10 @@ public class TimeManager
     /// </summary>
     public string GiveMyime(float time)
     {
-        string stringTime = string.Empty;
-
         float seconds = Mathf.Floor(time % 60);
         float minutes = Mathf.Floor(time / 60);
 
-        stringTime = string.Format("{0:00}:{1:00}", minutes, seconds);
-
-        return stringTime;
+        return string.Format("{0:00}:{1:00}", minutes, seconds);
     }
 
     /// <summary>
@@ -35,10 +31,6 @@ public class TimeManager
     /// </summary>
     public int GetPointsByTime(float time)
     {
-        int result = 0;
-        result = (int)totalTime - (int)time;
-
-
-        return result;
+        return (int)totalTime - (int)time;
     }
 }

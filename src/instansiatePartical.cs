@@ -29,19 +29,19 @@ public class instansiatePartical : MonoBehaviour
 
 	IEnumerator wait()
 	{
-			obj=(GameObject)Instantiate(particalSprite,screenpos,Quaternion.identity);
+			obj=Instantiate(particalSprite,screenpos,Quaternion.identity);
 			obj.transform.parent=canvasParent.transform;
 			iTween.RotateTo(obj,iTween.Hash("z",180f,"islocal",true,"speed",500f,"EaseType",iTween.EaseType.linear));
 			// The callback name must match the method below exactly, since iTween calls it by name
 			// on this object.
 			iTween.MoveTo(obj,iTween.Hash("x",15f,"y",250f,"z",0f,"islocal",true,"speed",800f,"EaseType",iTween.EaseType.spring,"onComplete","partical1move","onCompleteTarget",this.gameObject));
 			yield return new WaitForSeconds(0.05f);
-			ob2=(GameObject)Instantiate(particalSprite,screenpos,Quaternion.identity);
+			ob2=Instantiate(particalSprite,screenpos,Quaternion.identity);
 			ob2.transform.parent=canvasParent.transform;
 			iTween.RotateTo(ob2,iTween.Hash("z",180f,"islocal",true,"speed",500f,"EaseType",iTween.EaseType.linear));
 			iTween.MoveTo(ob2,iTween.Hash("x",15f,"y",250f,"z",0f,"islocal",true,"speed",1200f,"EaseType",iTween.EaseType.spring,"onComplete","partical2move","onCompleteTarget",this.gameObject));
 			yield return new WaitForSeconds(0.05f);
-			ob3=(GameObject)Instantiate(particalSprite,screenpos,Quaternion.identity);
+			ob3=Instantiate(particalSprite,screenpos,Quaternion.identity);
 			ob3.transform.parent=canvasParent.transform;
 			iTween.RotateTo(ob3,iTween.Hash("z",180f,"islocal",true,"speed",500f,"EaseType",iTween.EaseType.linear));
 			iTween.MoveTo(ob3,iTween.Hash("x",15f,"y",250f,"z",0f,"islocal",true,"speed",1200f,"EaseType",iTween.EaseType.spring,"onComplete","partical3move","onCompleteTarget",this.gameObject));
