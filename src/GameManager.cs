@@ -485,24 +485,24 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    public void AddLeaderBoardContent(Transform contrainer, GameObject prefab)
+    public void AddLeaderBoardContent(Transform container, GameObject prefab)
     {
-        for (int i = 0; i < contrainer.childCount; i++)
+        for (int i = 0; i < container.childCount; i++)
         {
             // Destroy takes effect at the end of the frame, so the old rows still count in
             // childCount during this loop.
-            Destroy(contrainer.GetChild(i).gameObject);
+            Destroy(container.GetChild(i).gameObject);
         }
 
         for (int i = 0; i < finishersList.Count; i++)
         {
-            if (finishersList[i].isPLayer && gameover == true && contrainer == leaderBoardContainer)
+            if (finishersList[i].isPLayer && gameover == true && container == leaderBoardContainer)
             {
                 int p = i + 1;
                 if (p == 1)
                 {
-                    float randomReducetime = 0;
-                    float randomReducetime2 = 0;
+                    float addedTime = 0;
+                    float previousAddedTime = 0;
                     EndText.text = p + "st";
                     // When the player wins, each AI time grows by its own random 2 to 10 seconds
                     // plus the previous bike's addition, so times keep a visible gap.
@@ -511,10 +511,10 @@ public class GameManager : MonoBehaviour
                         if (!finishersList[j].isPLayer)
                         {
                             Debug.Log("time reduced");
-                            randomReducetime = Random.Range(2f, 10f);
-                            Debug.Log(randomReducetime);
-                            finishersList[j].myTime += randomReducetime + randomReducetime2;
-                            randomReducetime2 = randomReducetime;
+                            addedTime = Random.Range(2f, 10f);
+                            Debug.Log(addedTime);
+                            finishersList[j].myTime += addedTime + previousAddedTime;
+                            previousAddedTime = addedTime;
                         }
                     }
                 }
@@ -536,11 +536,11 @@ public class GameManager : MonoBehaviour
             position.text = (i + 1).ToString();
             gameName.text = finishersList[i].playerName;
             name.text = finishersList[i].playerName;
-            clearTime.text = TimeManager.Instance.GiveMyime(finishersList[i].myTime);
+            clearTime.text = TimeManager.Instance.GiveMyTime(finishersList[i].myTime);
 
             GameObject g = Instantiate(prefab);
             g.SetActive(true);
-            g.transform.SetParent(contrainer);
+            g.transform.SetParent(container);
             g.transform.localScale = Vector3.one;
 
             //if you are player then change background ot green

@@ -26,10 +26,10 @@ public class NavMeshRandomMove : MonoBehaviour
     public bool hasPath;
 
     private Vector3 playerPos;
-    private float playerPoint;
+    private float playerDistance;
 
     private GameObject jaws;
-    private int walArea;
+    private int sharkArea;
 
     private Animator anim;
     void OnEnable()
@@ -40,12 +40,12 @@ public class NavMeshRandomMove : MonoBehaviour
 
     void Start()
     {
-        walArea = NavMesh.GetAreaFromName("sharkArea");
+        sharkArea = NavMesh.GetAreaFromName("sharkArea");
         // Delayed so the race scene has created the player and ragdoll before they are looked up.
         Invoke("SpawnPlayer", 0.5f);
     }
     GameObject child;
-    Rigidbody[] colRgids;
+    Rigidbody[] ragdollBodies;
     void SpawnPlayer()
     {
         player = GameManager.Instance.playerControl.transform;
@@ -54,7 +54,7 @@ public class NavMeshRandomMove : MonoBehaviour
         playerColliders = GameObject.FindGameObjectWithTag("RagDoll");
         jaws = GameObject.Find("Jaws");
         child = playerColliders.transform.GetChild(0).gameObject;
-        colRgids = playerColliders.GetComponentsInChildren<Rigidbody>();
+        ragdollBodies = playerColliders.GetComponentsInChildren<Rigidbody>();
 
     }
     // Update is called once per frame
@@ -73,7 +73,7 @@ public class NavMeshRandomMove : MonoBehaviour
         if (player == null)
             return;
 		playerPos = player.gameObject.transform.position - transform.position;
-        playerPoint = playerPos.magnitude;
+        playerDistance = playerPos.magnitude;
         // maxRange and nearRange are compared with squared distance, so they are squared lengths:
         // a 10 unit radius needs 100.
         if (playerPos.sqrMagnitude < maxRange)
@@ -146,9 +146,9 @@ public class NavMeshRandomMove : MonoBehaviour
 
     IEnumerator CrashDelay()
     {
-        for(int i = 0; i < colRgids.Length;i++)
+        for(int i = 0; i < ragdollBodies.Length;i++)
         {
-            colRgids[i].useGravity = false;
+            ragdollBodies[i].useGravity = false;
         }
         yield return new WaitForSeconds(2);
         bike.Crash();

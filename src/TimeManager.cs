@@ -17,7 +17,7 @@ public class TimeManager
     /// <summary>
     /// Floors both parts, for example 125.7 seconds becomes "02:05".
     /// </summary>
-    public string GiveMyime(float time)
+    public string GiveMyTime(float time)
     {
         float seconds = Mathf.Floor(time % 60);
         float minutes = Mathf.Floor(time / 60);

@@ -24,10 +24,10 @@ public class instansiatePartical : MonoBehaviour
 		// The conversion uses the local position of pos, so it is only correct when that matches
 		// its world position.
 		screenpos=cam.WorldToScreenPoint(pos.localPosition);
-		StartCoroutine (wait());
+		StartCoroutine (SpawnCoins());
 	}
 
-	IEnumerator wait()
+	IEnumerator SpawnCoins()
 	{
 			obj=Instantiate(particalSprite,screenpos,Quaternion.identity);
 			obj.transform.parent=canvasParent.transform;

@@ -164,7 +164,7 @@ public class RaceTests : Game
 	{
 		Assert.Equal(55, TimeManager.Instance.GetPointsByTime(95.9f));
 		Assert.Equal(-10, TimeManager.Instance.GetPointsByTime(160.2f));
-		Assert.Equal("02:05", TimeManager.Instance.GiveMyime(125.7f));
+		Assert.Equal("02:05", TimeManager.Instance.GiveMyTime(125.7f));
 	}
 
 	[Fact]
